@@ -77,6 +77,7 @@ public class NextStageEffect : Singleton<NextStageEffect>
 		Singleton<PlayerController>.Instance.DisablePowerBar();
 		Singleton<GameManager>.Instance.BlockPanel(true);
 		ResetPCPosition();
+		StartCoroutine(AutoRotate());
 
 		// The figure slides from x = -450 to the background's x plus its width over 2 s.
 		currentPC.rectTransform.DOAnchorPosX(nextLevelBackgroundImage.rectTransform.anchoredPosition.x + nextLevelBackgroundImage.rectTransform.GetWidth(), 2);

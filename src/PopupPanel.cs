@@ -23,7 +23,7 @@ public class PopupPanel : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
-	public void Open(bool disablePowerBar)
+	public void Open(bool disablePowerBar = true)
 	{
 		gameObject.SetActive(true);
 		rectTransform.DOAnchorPosY(0,Singleton< GameManager >.Instance.popupDuration);

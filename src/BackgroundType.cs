@@ -1,0 +1,7 @@
+public enum BackgroundType
+{
+    Blue,
+    Orange,
+    Red,
+    Night
+}

@@ -1,0 +1,5 @@
+public enum Turn
+{
+    Player,
+    Enemy
+}

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The stand-ins hold static state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the host does: scene 0 on an empty save of the test's own, first frame run.</summary>
+public abstract class SceneTest : IDisposable
+{
+    protected SceneTest()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+        UnityEngine.Random.InitState(7);
+        PopupPanel.onPanelUp = false;
+        Physics2D.gravity = new Vector2(0, -9.81f);
+        Advertisement.result = ShowResult.Finished;
+        UnityPurchasing.paysInTest = false;
+        Application.quitRequested = false;
+        PlayerLoop.errors.Clear();
+        Scene0.Register();
+        SceneManager.LoadScene(0);
+        PlayerLoop.Frame();
+    }
+
+    public void Dispose()
+    {
+        File.Delete(PlayerPrefs.path);
+        Assert.Empty(PlayerLoop.errors);
+    }
+
+    protected static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+    protected static float Bar(string name) => GameObject.Find(name).GetComponent<Slider>().value;
+
+    protected static bool Shown(string name) => GameObject.Find(name) != null;
+
+    protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+    protected static void Click(string name) => Assert.True(Commands.Click(name), "no usable button " + name);
+}
