@@ -25,7 +25,6 @@ public abstract class SceneTest : IDisposable
         PlayerLoop.errors.Clear();
         Scene0.Register();
         SceneManager.LoadScene(0);
-        PlayerLoop.Frame();
     }
 
     public void Dispose()

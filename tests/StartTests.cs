@@ -1,3 +1,5 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class StartTests : SceneTest
@@ -17,5 +19,18 @@ public class StartTests : SceneTest
         Assert.False(Shown("WindIndicator"));
         Assert.Contains("[ShootButton]\n", Commands.Screen());
         Assert.DoesNotContain("Panel", Commands.Screen());
+    }
+
+    [Fact]
+    public void DeleteAllKeyClearsTheSaveAndTheNextStartSeedsItAgain()
+    {
+        GameManager.Instance.AddGold(500);
+        PlayerStatManager.SetValue(PlayerStatKey.iCurrentStage, 3);
+        Click("DeleteAllKey");
+        Assert.False(PlayerPrefs.HasKey(PlayerStatKey.iGold.ToString()));
+        SceneManager.LoadScene(0);
+        Assert.Equal(1, PlayerStatManager.GetIntValue(PlayerStatKey.iCurrentStage));
+        Assert.Equal("0", Text("Gold"));
+        Assert.Equal("1", Text("StageNumber2"));
     }
 }
