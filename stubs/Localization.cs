@@ -8,13 +8,24 @@ namespace I2.Loc
     {
         static readonly List<string> languages = new List<string>();
 
-        public static string CurrentLanguage { get; set; }
+        static string current;
+
+        /// <summary>No texts to translate here, so a change is printed.</summary>
+        public static string CurrentLanguage
+        {
+            get => current;
+            set
+            {
+                current = value;
+                System.Console.WriteLine("Language: " + value);
+            }
+        }
 
         /// <summary>The scene's part: a language of the game's source; the first becomes current.</summary>
         public static void AddLanguage(string language)
         {
             if (!languages.Contains(language)) languages.Add(language);
-            CurrentLanguage ??= language;
+            current ??= language;
         }
 
         public static bool HasLanguage(string language) => languages.Contains(language);
