@@ -55,6 +55,14 @@ public static class Scene0
         return go.AddComponent<PopupPanel>();
     }
 
+    static void UpgradeButton(Transform shop, string stat, Action upgrade, out Text level, out Text value, out Text cost)
+    {
+        Transform button = Btn("Upgrade" + stat, shop, upgrade);
+        level = Label(stat + "Level", button);
+        value = Label(stat + "Value", button);
+        cost = Label(stat + "Cost", button);
+    }
+
     static Slider Bar(string name) => UI(name).AddComponent<Slider>();
 
     static Sprite Art(string name) => new Sprite { name = name };
@@ -257,18 +265,9 @@ public static class Scene0
         upgrades.playerHealthText = Label("PlayerHP", shop);
         upgrades.playerAttackText = Label("PlayerAttack", shop);
         upgrades.playerDefenseText = Label("PlayerDefense", shop);
-        Transform hp = Btn("UpgradeHP", shop, upgrades.UpgradeHP);
-        upgrades.healthPointLevelText = Label("HPLevel", hp);
-        upgrades.healthPointValueText = Label("HPValue", hp);
-        upgrades.healthPointCostText = Label("HPCost", hp);
-        Transform attack = Btn("UpgradeAttack", shop, upgrades.UpgradeAttack);
-        upgrades.attackLevelText = Label("AttackLevel", attack);
-        upgrades.attackValueText = Label("AttackValue", attack);
-        upgrades.attackCostText = Label("AttackCost", attack);
-        Transform defend = Btn("UpgradeDefend", shop, upgrades.UpgradeDefend);
-        upgrades.defendLevelText = Label("DefendLevel", defend);
-        upgrades.defendValueText = Label("DefendValue", defend);
-        upgrades.defendCostText = Label("DefendCost", defend);
+        UpgradeButton(shop, "HP", upgrades.UpgradeHP, out upgrades.healthPointLevelText, out upgrades.healthPointValueText, out upgrades.healthPointCostText);
+        UpgradeButton(shop, "Attack", upgrades.UpgradeAttack, out upgrades.attackLevelText, out upgrades.attackValueText, out upgrades.attackCostText);
+        UpgradeButton(shop, "Defend", upgrades.UpgradeDefend, out upgrades.defendLevelText, out upgrades.defendValueText, out upgrades.defendCostText);
         upgrades.levelUpCostText = Label("LevelUpCost", Btn("UpgradeLevel", shop, upgrades.UpgradeLevel));
         upgrades.transformCostText = Label("TransformCost", Btn("UpgradeTransform", shop, upgrades.UpgradeTransform));
 
