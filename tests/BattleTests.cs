@@ -5,9 +5,6 @@ using Xunit;
 
 public class BattleTests : SceneTest
 {
-    static PlayerController Player => Find<PlayerController>();
-    static Enemy Foe => Find<Enemy>();
-
     static float CannonAngle()
     {
         Vector3 d = Player.shootPosition.position - Player.playerCannon.position;

@@ -5,8 +5,6 @@ using Xunit;
 
 public class EffectTests : SceneTest
 {
-    static Enemy Foe => Find<Enemy>();
-
     [Fact]
     public void FloatingTextFadesHidesAndIsReused()
     {
@@ -48,8 +46,7 @@ public class EffectTests : SceneTest
     [Fact]
     public void AuraRepeatsItsEffectShieldSpinsAndPoolsReuseObjects()
     {
-        PlayerStatManager.SetValue(PlayerStatKey.iCurrentLevel, 3);
-        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        Reload((PlayerStatKey.iCurrentLevel, 3));
         Click("DoubleDamage");
         Click("Shield");
         GameObject first = GameObject.Find("AuraEffect(Clone)");

@@ -1,6 +1,5 @@
 using I2.Loc;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MenuTests : SceneTest
@@ -30,9 +29,7 @@ public class MenuTests : SceneTest
     [Fact]
     public void ReachingStageFiveAsksForARatingAndRateNowOpensTheStoreOnce()
     {
-        PlayerStatManager.SetValue(PlayerStatKey.iCurrentStage, 4);
-        PlayerStatManager.SetValue(PlayerStatKey.iBestStage, 4);
-        SceneManager.LoadScene(0);
+        Reload((PlayerStatKey.iCurrentStage, 4), (PlayerStatKey.iBestStage, 4));
         for (int foe = 0; foe < 3; foe++)
         {
             Find<Enemy>().Hit(new BasicStats(0, 100000, 0));

@@ -33,6 +33,17 @@ public abstract class SceneTest : IDisposable
         Assert.Empty(PlayerLoop.errors);
     }
 
+    protected static PlayerController Player => Find<PlayerController>();
+
+    protected static Enemy Foe => Find<Enemy>();
+
+    /// <summary>Writes these values into the save, then starts scene 0 again, as Restart does.</summary>
+    protected static void Reload(params (PlayerStatKey key, int value)[] save)
+    {
+        foreach (var (key, value) in save) PlayerStatManager.SetValue(key, value);
+        SceneManager.LoadScene(0);
+    }
+
     protected static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
     protected static float Bar(string name) => GameObject.Find(name).GetComponent<Slider>().value;

@@ -1,18 +1,8 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SpellTests : SceneTest
 {
-    static PlayerController Player => Find<PlayerController>();
-    static Enemy Foe => Find<Enemy>();
-
-    static void AtLevel(int level)
-    {
-        PlayerStatManager.SetValue(PlayerStatKey.iCurrentLevel, level);
-        SceneManager.LoadScene(0);
-    }
-
     // Drops the foe's own shell straight down from above the player, as if it had aimed there.
     static void ShellFromAbove()
     {
@@ -31,7 +21,7 @@ public class SpellTests : SceneTest
         Assert.Equal("0:59", Text("LightningBoltCooldown"));
         PlayerLoop.Run(3);
         Assert.Equal("0:56", Text("LightningBoltCooldown"));
-        SceneManager.LoadScene(0);
+        Reload();
         Assert.Equal("0:59", Text("LightningBoltCooldown"));
         Click("LightningBolt");
         Assert.True(Shown("RechargePanel"));
@@ -52,7 +42,7 @@ public class SpellTests : SceneTest
     [Fact]
     public void DoubleDamageLastsItsTurnsThenEnds()
     {
-        AtLevel(2);
+        Reload((PlayerStatKey.iCurrentLevel, 2));
         Click("DoubleDamage");
         Assert.True(Shown("DoubleDamageAura(Clone)"));
         for (int turn = 0; turn < 10; turn++) TurnManager.Instance.TriggerNextTurn();
@@ -65,10 +55,10 @@ public class SpellTests : SceneTest
     [Fact]
     public void ShieldStopsTheFoesShellWhileItLasts()
     {
-        AtLevel(3);
+        Reload((PlayerStatKey.iCurrentLevel, 3));
         ShellFromAbove();
         Assert.Equal((1326 - 14) / 1326f, Bar("PlayerHealth"), 0.001f);
-        AtLevel(3);
+        Reload((PlayerStatKey.iCurrentLevel, 3));
         Click("Shield");
         ShellFromAbove();
         Assert.Equal(1f, Bar("PlayerHealth"));

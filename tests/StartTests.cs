@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class StartTests : SceneTest
@@ -28,7 +27,7 @@ public class StartTests : SceneTest
         PlayerStatManager.SetValue(PlayerStatKey.iCurrentStage, 3);
         Click("DeleteAllKey");
         Assert.False(PlayerPrefs.HasKey(PlayerStatKey.iGold.ToString()));
-        SceneManager.LoadScene(0);
+        Reload();
         Assert.Equal(1, PlayerStatManager.GetIntValue(PlayerStatKey.iCurrentStage));
         Assert.Equal("0", Text("Gold"));
         Assert.Equal("1", Text("StageNumber2"));

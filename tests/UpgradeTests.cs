@@ -1,17 +1,8 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class UpgradeTests : SceneTest
 {
-    static PlayerController Player => Find<PlayerController>();
-
-    static void Reload(params (PlayerStatKey key, int value)[] save)
-    {
-        foreach (var (key, value) in save) PlayerStatManager.SetValue(key, value);
-        SceneManager.LoadScene(0);
-    }
-
     [Fact]
     public void HealthUpgradeSpendsItsCostRaisesTheLevelAndKeepsDamageTaken()
     {
