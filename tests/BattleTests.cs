@@ -13,12 +13,6 @@ public class BattleTests : SceneTest
 
     static bool Playing(string clip) => Find<AudioController>().audioSources.Any(s => s.isPlaying && s.clip.name == clip);
 
-    static void KillFoe()
-    {
-        Foe.Hit(new BasicStats(0, 100000, 0));
-        PlayerLoop.Run(3);
-    }
-
     [Fact]
     public void CannonSwingsBetweenTheStageAnglesAndTheShellLeavesAlongItWithTheCharge()
     {

@@ -30,11 +30,7 @@ public class MenuTests : SceneTest
     public void ReachingStageFiveAsksForARatingAndRateNowOpensTheStoreOnce()
     {
         Reload((PlayerStatKey.iCurrentStage, 4), (PlayerStatKey.iBestStage, 4));
-        for (int foe = 0; foe < 3; foe++)
-        {
-            Find<Enemy>().Hit(new BasicStats(0, 100000, 0));
-            PlayerLoop.Run(3);
-        }
+        for (int foe = 0; foe < 3; foe++) KillFoe();
         PlayerLoop.Run(1);
         Assert.Equal(5, PlayerStatManager.GetIntValue(PlayerStatKey.iCurrentStage));
         Assert.True(Shown("RatePanel"));

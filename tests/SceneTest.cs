@@ -37,6 +37,13 @@ public abstract class SceneTest : IDisposable
 
     protected static Enemy Foe => Find<Enemy>();
 
+    /// <summary>Beats the current foe and waits until the next one has come in.</summary>
+    protected static void KillFoe()
+    {
+        Foe.Hit(new BasicStats(0, 100000, 0));
+        PlayerLoop.Run(3);
+    }
+
     /// <summary>Writes these values into the save, then starts scene 0 again, as Restart does.</summary>
     protected static void Reload(params (PlayerStatKey key, int value)[] save)
     {
