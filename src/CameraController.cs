@@ -17,7 +17,7 @@ public class CameraController : Singleton<CameraController>
         float sizeDelta = (neededSize - Camera.main.orthographicSize) / 2;
 
         mCamera.DOOrthoSize(neededSize, zoomDuration);
-        transform.DOMove(new Vector3((maxPositionX - minPositionX) / 2, transform.position.y + sizeDelta, transform.position.z), zoomDuration);
+        transform.DOMove(new Vector3((maxPositionX + minPositionX) / 2, transform.position.y + sizeDelta, transform.position.z), zoomDuration);
     }
 
     public void Shake()

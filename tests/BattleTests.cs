@@ -78,11 +78,13 @@ public class BattleTests : SceneTest
     [Fact]
     public void BeatenFoeDropsGoldAndTheNextSlidesInWithTheBossThird()
     {
+        Player.transform.position = new Vector3(-4, 0, 0);
         KillFoe();
         Assert.InRange(GameManager.Instance.Gold, 60, 140);
         Assert.Equal("2/3", Text("EnemyCount"));
         Assert.Equal(1f, Bar("EnemyHealth"));
-        Assert.Equal(10, Foe.transform.position.x, 0.01f);
+        Assert.Equal(6, Foe.transform.position.x, 0.01f);
+        Assert.Equal(1, Camera.main.transform.position.x, 0.01f);
         Assert.Equal(new Vector3(1, 1, 1), Foe.transform.GetChild(0).localScale);
 
         KillFoe();
