@@ -25,6 +25,7 @@ public class PopupPanel : MonoBehaviour
 
 	public void Open(bool disablePowerBar = true)
 	{
+		CancelInvoke("DisableAfterFewSeconds");
 		gameObject.SetActive(true);
 		rectTransform.DOAnchorPosY(0,Singleton< GameManager >.Instance.popupDuration);
 		if (disablePowerBar)
@@ -43,6 +44,7 @@ public class PopupPanel : MonoBehaviour
 	/// </summary>
 	public void Open(bool disablePowerBar, System.Action onfinish = null)
 	{
+		CancelInvoke("DisableAfterFewSeconds");
 		gameObject.SetActive(true);
 		rectTransform.DOAnchorPosY(0,Singleton< GameManager >.Instance.popupDuration).OnComplete(() =>
 			{

@@ -24,6 +24,12 @@ public class MenuTests : SceneTest
         Application.quitRequested = false;
         Click("Quit");
         Assert.True(Application.quitRequested);
+
+        Click("Resume");
+        PlayerLoop.Run(0.1f);
+        Commands.Run("escape");
+        PlayerLoop.Run(0.5f);
+        Assert.True(Shown("QuitPanel"));
     }
 
     [Fact]
