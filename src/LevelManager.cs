@@ -5,6 +5,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Owns stage progress and the single live enemy: loads per-stage foe stats, spawns foes in order,
@@ -134,32 +135,32 @@ public class LevelManager : Singleton<LevelManager>
             // For each foe, fields +3, +1, +2 go to BasicStats in that order, and +5, +4 to
             // EnemyStats, reversed from the file order.
             this.levelSettings[i].enemies[0].basicStats = new BasicStats(
-                float.Parse(data[3]),
-                float.Parse(data[1]),
-                float.Parse(data[2]),
+                float.Parse(data[3], CultureInfo.InvariantCulture),
+                float.Parse(data[1], CultureInfo.InvariantCulture),
+                float.Parse(data[2], CultureInfo.InvariantCulture),
                 1);
-            this.levelSettings[i].enemies[0].enemyStats = new EnemyStats(int.Parse(data[5]), float.Parse(data[4]));
-            this.levelSettings[i].enemies[0].Distance = float.Parse(data[6]);
+            this.levelSettings[i].enemies[0].enemyStats = new EnemyStats(int.Parse(data[5]), float.Parse(data[4], CultureInfo.InvariantCulture));
+            this.levelSettings[i].enemies[0].Distance = float.Parse(data[6], CultureInfo.InvariantCulture);
 
             this.levelSettings[i].enemies[1].enemyPrefab = this.enemyPrefabs[UnityEngine.Random.Range(0, this.enemyPrefabs.Count)];
             this.levelSettings[i].enemies[1].bulletPrefab = this.bulletPrefabs[UnityEngine.Random.Range(0, this.bulletPrefabs.Count)];
             this.levelSettings[i].enemies[1].basicStats = new BasicStats(
-                float.Parse(data[9]),
-                float.Parse(data[7]),
-                float.Parse(data[8]),
+                float.Parse(data[9], CultureInfo.InvariantCulture),
+                float.Parse(data[7], CultureInfo.InvariantCulture),
+                float.Parse(data[8], CultureInfo.InvariantCulture),
                 1);
-            this.levelSettings[i].enemies[1].enemyStats = new EnemyStats(int.Parse(data[11]), float.Parse(data[10]));
-            this.levelSettings[i].enemies[1].Distance = float.Parse(data[12]);
+            this.levelSettings[i].enemies[1].enemyStats = new EnemyStats(int.Parse(data[11]), float.Parse(data[10], CultureInfo.InvariantCulture));
+            this.levelSettings[i].enemies[1].Distance = float.Parse(data[12], CultureInfo.InvariantCulture);
 
             this.levelSettings[i].enemies[2].enemyPrefab = this.enemyPrefabs[UnityEngine.Random.Range(0, this.enemyPrefabs.Count)];
             this.levelSettings[i].enemies[2].bulletPrefab = this.bulletPrefabs[UnityEngine.Random.Range(0, this.bulletPrefabs.Count)];
             this.levelSettings[i].enemies[2].basicStats = new BasicStats(
-                float.Parse(data[15]),
-                float.Parse(data[13]),
-                float.Parse(data[14]),
+                float.Parse(data[15], CultureInfo.InvariantCulture),
+                float.Parse(data[13], CultureInfo.InvariantCulture),
+                float.Parse(data[14], CultureInfo.InvariantCulture),
                 1);
-            this.levelSettings[i].enemies[2].enemyStats = new EnemyStats(int.Parse(data[17]), float.Parse(data[16]));
-            this.levelSettings[i].enemies[2].Distance = float.Parse(data[18]);
+            this.levelSettings[i].enemies[2].enemyStats = new EnemyStats(int.Parse(data[17]), float.Parse(data[16], CultureInfo.InvariantCulture));
+            this.levelSettings[i].enemies[2].Distance = float.Parse(data[18], CultureInfo.InvariantCulture);
 
             i++;
         }
