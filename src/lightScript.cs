@@ -18,8 +18,8 @@ public class lightScript : MonoBehaviour {
 	{
 		if (Impact == true)
 		{
-			// Each frame drops 49*0.0001/deltaTime, about 0.29 at 60 fps, so roughly 24 frames.
-			GetComponent<Light>().intensity -= 1/Time.deltaTime*Sqr*0.0001f;
+			// Drops 49*0.36 = 17.64 a second, about 0.29 a frame at 60 fps, so roughly 0.4 s.
+			GetComponent<Light>().intensity -= Time.deltaTime*Sqr*0.36f;
 			if(GetComponent<Light>().intensity <= 0)
 			{
 				Destroy(gameObject);

@@ -18,8 +18,8 @@ public class lightScriptLong : MonoBehaviour {
 	{
 		if (Impact == true)
 		{
-			// At 60 fps each frame drops 25*0.00005*60 = 0.075, about 67 frames.
-			GetComponent<Light>().intensity -= 1/Time.deltaTime*Sqr*0.00005f;
+			// Drops 25*0.18 = 4.5 a second, 0.075 a frame at 60 fps, so about 1.1 s.
+			GetComponent<Light>().intensity -= Time.deltaTime*Sqr*0.18f;
 			if(GetComponent<Light>().intensity <= 0)
 			{
 				Destroy(gameObject);
