@@ -26,7 +26,7 @@ public class GameManager : Singleton<GameManager>
         gamePaused = false;
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
