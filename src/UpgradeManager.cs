@@ -53,13 +53,13 @@ public class UpgradeManager : Singleton<UpgradeManager> {
 
 	public void UpdateUpgradeNofitication() {
 
-		// Lit when any one purchase is affordable, including ones already at their cap, whose cost
-		// is still computed.
+		// Lit when any one purchase is affordable, including stat and level upgrades already at their
+		// cap, whose cost is still computed; the transform, whose cost is 0 at its cap, only below it.
 		upgradeNotification.SetActive (GameManager.Instance.CheckEnoughGold (upgradeHPCost) || 
 			GameManager.Instance.CheckEnoughGold (upgradeAttackCost) || 
 			GameManager.Instance.CheckEnoughGold (upgradeDefendCost) || 
 			GameManager.Instance.CheckEnoughGold (levelUpCost) || 
-			GameManager.Instance.CheckEnoughGold (transformCost));
+			(PlayerStatManager.GetIntValue (PlayerStatKey.iCurrentTransformLevel) < maxTransformLevel && GameManager.Instance.CheckEnoughGold (transformCost)));
 	}
 
 	private void UpdateTransformSprite() {
