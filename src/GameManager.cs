@@ -59,7 +59,7 @@ public class GameManager : Singleton<GameManager>
             ObjectPoolManager.Instance.GetGameText(goldText.transform.parent, amount.ToString(), Color.red);
         }
 
-        UpgradeManager.Instance.UpdateUpgradeNofitication();
+        UpgradeManager.Instance.UpdateUpgradeNotification();
     }
 
     public bool CheckEnoughGold(int amount)

@@ -48,10 +48,10 @@ public class UpgradeManager : Singleton<UpgradeManager> {
 	}
 
 	void Start () {
-		UpdateUpgradeNofitication ();
+		UpdateUpgradeNotification ();
 	}
 
-	public void UpdateUpgradeNofitication() {
+	public void UpdateUpgradeNotification() {
 
 		// Lit when any one purchase is affordable, including stat and level upgrades already at their
 		// cap, whose cost is still computed; the transform, whose cost is 0 at its cap, only below it.
