@@ -273,7 +273,6 @@ public class UpgradeManager : Singleton<UpgradeManager> {
 	IEnumerator ShowUpgradeResult(bool b) {
 		Singleton<AudioController>.Instance.PlaySFXUpgrade (b);
 		yield return new WaitForSeconds (0.8f);
-		Vector3 pos = Vector3.zero;
 		Transform parent = spriteParent.transform;
 		string rs = b ? "SUCCESS" : "FAILED";
 		Color rsColor = b ? Color.green : Color.red;

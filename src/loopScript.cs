@@ -33,7 +33,7 @@ public class loopScript : MonoBehaviour {
 	{
 		// loop should start with instantiating it
 		
-		GameObject effectPlayer = (GameObject)Instantiate(chosenEffect, transform.position, transform.rotation);
+		GameObject effectPlayer = Instantiate(chosenEffect, transform.position, transform.rotation);
 		
 		// the code will now wait for the amount of seconds specified by loopTimeLimit
 		//รหัสจะรอจำนวนวินาทีกำหนดโดย loopTimeLimit
