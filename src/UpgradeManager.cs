@@ -32,7 +32,7 @@ public class UpgradeManager : Singleton<UpgradeManager> {
 	[SerializeField]
 	private float defaultAttack = 100f, defaultDefend = 50f, defaultHealthPoint = 1000f;
 	public Image spriteParent;
-	public Sprite[] playerLevelSprite = new Sprite[5];
+	public Sprite[] playerLevelSprite = new Sprite[maxTransformLevel];
 	private int textOffset = 50;
 
 	public delegate void LevelUp ();
