@@ -36,8 +36,8 @@ public class BattleBossSplashScreen : Singleton<BattleBossSplashScreen>
 
 	private IEnumerator Show()
 	{
-		// With popupDuration 0.25 the bars slide in over 0.5 s, hold until 1 s, then leave over
-		// 0.5 s on the side opposite to where they entered.
+		// With popupDuration 0.2 the bars slide in over 0.4 s, hold until 0.8 s, then leave over
+		// 0.4 s on the side opposite to where they entered.
 		float duration = Singleton<GameManager>.Instance.popupDuration * 2;
 		topSquare.DOAnchorPosX(0, duration);
 		bottomSquare.DOAnchorPosX(0, duration);
